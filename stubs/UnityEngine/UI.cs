@@ -45,7 +45,7 @@ namespace UnityEngine.Events
             foreach (UnityAction call in listeners.ToArray())
             {
                 try { call(); }
-                catch (Exception e) { Player.LogException(e is System.Reflection.TargetInvocationException t ? t.InnerException : e); }
+                catch (Exception e) { Player.LogException(e); }
             }
         }
     }
