@@ -250,7 +250,7 @@ public class LevelManager : MonoBehaviour {
 		}else{
 			ctr.ball = hellBall;
 		}
-		bns.damageMultiplier = PlayerPrefs.GetInt ("Damage", 1);
+		bns.damageMultiplier = PlayerPrefs.GetInt ("InitialDamage", 1);
 	}
 
 	void Update(){
