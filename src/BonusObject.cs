@@ -21,6 +21,7 @@ public class BonusObject : MonoBehaviour {
         rb.velocity = new Vector2(0, -2.5f);
         // The integer overload excludes the max, so lifeSpan is 1 to 5 seconds.
         lifeSpan = Random.Range(1, 6);
+        StartCoroutine(Suicide());
         string tag = gameObject.tag;
         // The tag picks the bonus type 1 to 6; an unknown tag leaves it at 0, which AddBonus
         // ignores.

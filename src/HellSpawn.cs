@@ -19,6 +19,7 @@ public class HellSpawn : MonoBehaviour {
     {
 
         Object.Instantiate(hellSpawn, spawnPos.transform.position, Quaternion.identity);
+        spawnCount++;
         float t = Random.Range(0.3f, 1.5f);
 
         yield return new WaitForSeconds(t);

@@ -320,7 +320,7 @@ public class MainMenu : MonoBehaviour
     {
         ulong passed = (ulong)System.DateTime.Now.Ticks - LastReward;
 
-        ulong daysPassed = passed / 36000000000;
+        ulong daysPassed = passed / 864000000000;
         rDay = PlayerPrefs.GetInt("Day", 1);
          float remainingDays = 8f - (float)daysPassed;
 

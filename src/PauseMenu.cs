@@ -10,6 +10,11 @@ public class PauseMenu : MonoBehaviour
     Store str;
     public Text points;
 
+    void Start()
+    {
+        str = GameObject.Find("_OVERLORD").GetComponent<Store>();
+    }
+
     /// <summary>
     /// Pause state is read from Time.timeScale: exactly 1 means running, so any other scale is
     /// treated as paused and the click resumes.
