@@ -39,10 +39,10 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static HashSet<(int, int)> touching = new HashSet<(int, int)>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
-            else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+            ignored.Add((layer1, layer2));
+            ignored.Add((layer2, layer1));
         }
 
         internal static void Reset()
@@ -69,9 +69,8 @@ namespace UnityEngine
                     {
                         if (other == mover || ignored.Contains((mover.gameObject.layer, other.gameObject.layer))
                             || !other.gameObject.activeInHierarchy || !mover.gameObject.activeInHierarchy) continue;
-                        Vector2? normal = Contact(mover, other);
-                        if (normal == null) continue;
-                        bool otherHasBody = other.GetComponent<Rigidbody2D>() != null;
+                        var contact = Contact(mover, other);
+                        if (contact == null) continue;
                         if (mover.isTrigger || other.isTrigger)
                         {
                             var pair = mover.id < other.id ? (mover.id, other.id) : (other.id, mover.id);
@@ -81,9 +80,9 @@ namespace UnityEngine
                                 Tell(other.gameObject, "OnTriggerEnter2D", mover);
                             }
                         }
-                        else if (!otherHasBody)
+                        else if (other.GetComponent<Rigidbody2D>() == null)
                         {
-                            Bounce(mover, body, other, normal.Value);
+                            Bounce(mover, body, contact.Value);
                             Tell(mover.gameObject, "OnCollisionEnter2D", new Collision2D(other.gameObject));
                             Tell(other.gameObject, "OnCollisionEnter2D", new Collision2D(mover.gameObject));
                         }
@@ -98,8 +97,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList()) Player.Send(b, message, argument);
         }
 
-        /// <summary>The normal from the other collider towards the moving circle where they overlap, else null.</summary>
-        static Vector2? Contact(Collider2D mover, Collider2D other)
+        /// <summary>Where the moving circle overlaps the other collider: the normal from it towards the circle, and how deep.</summary>
+        static (Vector2 normal, float depth)? Contact(Collider2D mover, Collider2D other)
         {
             if (!(mover is CircleCollider2D circle)) return null;
             Vector2 c = mover.transform.position;
@@ -107,34 +106,26 @@ namespace UnityEngine
             if (other is CircleCollider2D round)
             {
                 Vector2 d = c - o;
-                return d.magnitude < circle.radius + round.radius ? d / Math.Max(d.magnitude, 1e-6f) : (Vector2?)null;
+                float gap = d.magnitude;
+                return gap < circle.radius + round.radius ? (d / Math.Max(gap, 1e-6f), circle.radius + round.radius - gap) : null;
             }
             if (!(other is BoxCollider2D box)) return null;
             float hx = box.size.x / 2, hy = box.size.y / 2;
-            var closest = new Vector2(Math.Clamp(c.x, o.x - hx, o.x + hx), Math.Clamp(c.y, o.y - hy, o.y + hy));
-            Vector2 away = c - closest;
-            if (away.magnitude >= circle.radius) return null;
-            if (away.magnitude > 1e-6f) return away / away.magnitude;
+            Vector2 away = c - new Vector2(Math.Clamp(c.x, o.x - hx, o.x + hx), Math.Clamp(c.y, o.y - hy, o.y + hy));
+            float distance = away.magnitude;
+            if (distance >= circle.radius) return null;
+            if (distance > 1e-6f) return (away / distance, circle.radius - distance);
             // The centre is inside the box: leave by the nearest side.
             float dx = hx - Math.Abs(c.x - o.x), dy = hy - Math.Abs(c.y - o.y);
-            return dx < dy ? new Vector2(Math.Sign(c.x - o.x + 1e-9f), 0) : new Vector2(0, Math.Sign(c.y - o.y + 1e-9f));
+            return dx < dy ? (new Vector2(c.x < o.x ? -1 : 1, 0), dx + circle.radius) : (new Vector2(0, c.y < o.y ? -1 : 1), dy + circle.radius);
         }
 
-        /// <summary>Mirrors the velocity on the contact normal and pushes the circle clear.</summary>
-        static void Bounce(Collider2D mover, Rigidbody2D body, Collider2D other, Vector2 n)
+        /// <summary>Pushes the circle clear along the normal and mirrors its velocity on it.</summary>
+        static void Bounce(Collider2D mover, Rigidbody2D body, (Vector2 normal, float depth) contact)
         {
-            float r = ((CircleCollider2D)mover).radius + 0.001f;
-            Vector2 c = mover.transform.position;
-            Vector2 o = other.transform.position;
-            if (other is BoxCollider2D box)
-            {
-                float hx = box.size.x / 2, hy = box.size.y / 2;
-                var edge = new Vector2(Math.Clamp(c.x, o.x - hx, o.x + hx), Math.Clamp(c.y, o.y - hy, o.y + hy));
-                if (n.x != 0 && Math.Abs(c.x - o.x) <= hx && Math.Abs(c.y - o.y) <= hy) edge.x = o.x + Math.Sign(n.x) * hx;
-                if (n.y != 0 && Math.Abs(c.x - o.x) <= hx && Math.Abs(c.y - o.y) <= hy) edge.y = o.y + Math.Sign(n.y) * hy;
-                c = edge + n * r;
-            }
-            mover.transform.position = new Vector3(c.x, c.y, mover.transform.position.z);
+            Vector2 n = contact.normal;
+            Vector3 p = mover.transform.position;
+            mover.transform.position = new Vector3(p.x + n.x * (contact.depth + 0.001f), p.y + n.y * (contact.depth + 0.001f), p.z);
             float along = body.velocity.x * n.x + body.velocity.y * n.y;
             if (along < 0) body.velocity = body.velocity - n * (2 * along);
         }
