@@ -50,9 +50,11 @@ namespace UnityEngine
             return strings.TryGetValue(key, out string value) ? value : defaultValue;
         }
 
+        /// <summary>The file is written only when a value changes (some scripts set one every frame).</summary>
         public static void SetInt(string key, int value)
         {
             Load();
+            if (ints.TryGetValue(key, out int old) && old == value) return;
             ints[key] = value;
             Save();
         }
@@ -60,6 +62,7 @@ namespace UnityEngine
         public static void SetString(string key, string value)
         {
             Load();
+            if (strings.TryGetValue(key, out string old) && old == value) return;
             strings[key] = value;
             Save();
         }
