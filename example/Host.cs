@@ -30,7 +30,7 @@ public static class Host
                 Click(words[1]);
                 break;
             case "type" when words.Length >= 2:
-                InputField field = Active(words[1])?.GetComponent<InputField>();
+                InputField field = GameObject.Find(words[1])?.GetComponent<InputField>();
                 if (field == null) Console.WriteLine("no input field " + words[1]);
                 else field.text = string.Join(" ", words.Skip(2));
                 break;
@@ -51,8 +51,6 @@ public static class Host
         }
         return !Player.quit;
     }
-
-    static GameObject Active(string name) => Player.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
     static void Click(string name)
     {

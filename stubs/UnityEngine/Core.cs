@@ -28,7 +28,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool inScene, destroyed;
+        internal bool inScene;
         public string tag = "Untagged";
         public int layer;
         public bool activeSelf { get; internal set; } = true;

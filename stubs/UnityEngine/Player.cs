@@ -35,7 +35,7 @@ namespace UnityEngine
         public static void Open(string name)
         {
             if (!scenes.TryGetValue(name, out var scene)) throw new ArgumentException("no scene named " + name);
-            foreach (GameObject o in objects) o.destroyed = true;
+            foreach (GameObject o in objects) o.inScene = false;
             objects.Clear();
             routines.Clear();
             doomed.Clear();
@@ -87,7 +87,7 @@ namespace UnityEngine
             for (physicsClock += dt; physicsClock >= 0.02 - 1e-9; physicsClock -= 0.02) Physics2D.Step(0.02f);
             foreach (MonoBehaviour b in Behaviours().Where(b => b.enabled && b.started))
             {
-                if (!b.gameObject.destroyed && b.gameObject.activeInHierarchy) Send(b, "Update", null);
+                if (b.gameObject.activeInHierarchy) Send(b, "Update", null);
             }
             foreach (Routine r in routines.ToList())
             {
@@ -173,7 +173,7 @@ namespace UnityEngine
 
         static void Remove(GameObject go)
         {
-            go.destroyed = true;
+            go.inScene = false;
             objects.Remove(go);
             foreach (Routine r in routines.Where(r => r.owner.gameObject == go)) r.done = true;
             foreach (Transform child in go.transform.children.ToList()) Remove(child.gameObject);
