@@ -142,7 +142,7 @@ public class MainMenu : MonoBehaviour
     {
         usernameMenu.SetActive(false);
         noInternetMessage.SetActive(false);
-       
+        mainMenu.SetActive(true);
     }
 
     void CheckSoundStatus()
@@ -305,7 +305,7 @@ public class MainMenu : MonoBehaviour
         dailyRewardText.text = time;
 
         
-        if (remainingTime <= 0.0f)
+        if (millisecondsPassedd >= 86400000)
         {
             DailyRewardButton.interactable = true;
             dailyRewardText.text = "Available!";

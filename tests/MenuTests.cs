@@ -22,7 +22,7 @@ public class MenuTests : GameTest
         PlayerPrefs.DeleteAll();
         Open("MainMenu", nickname: null);
         Do("click Skip");
-        Assert.False(Shown("usernameMenu"));
+        Assert.True(!Shown("usernameMenu") && Shown("mainMenu"));
     }
 
     [Fact]

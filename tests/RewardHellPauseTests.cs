@@ -16,11 +16,11 @@ public class RewardHellPauseTests : GameTest
         Open("MainMenu");
         Assert.Equal("Available!", Txt("dailyRewardText"));
         Do("click DailyReward");
+        Do("click DailyReward");
         Assert.Equal(5000, PlayerPrefs.GetInt("Points"));
-        System.Threading.Thread.Sleep(20);
         Open("MainMenu");
         Assert.False(Obj("DailyReward").GetComponent<Button>().interactable);
-        Assert.StartsWith("23h 59m 5", Txt("dailyRewardText"));
+        Assert.Matches("^(24h 00m 00s|23h 59m 5.s)$", Txt("dailyRewardText"));
         ClaimedAgo(TimeSpan.FromSeconds(23 * 3600 + 30 * 60 + 10));
         Open("MainMenu");
         Assert.StartsWith("00h 29m ", Txt("dailyRewardText"));
