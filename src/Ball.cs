@@ -87,7 +87,7 @@ public class Ball : MonoBehaviour {
     void OnCollisionEnter2D (Collision2D col) {
         if (col.gameObject.tag == "Wall") {
             patience--;
-            StartCoroutine(SpeedCheck());
+            StartCoroutine("SpeedCheck");
             // After the streak of wall hits runs out, a small downward nudge breaks a possible
             // endless wall-to-wall bounce. Resetting to 1 makes every further wall hit nudge
             // again.
@@ -98,7 +98,7 @@ public class Ball : MonoBehaviour {
         }
         else {
             patience = 6;
-            StopCoroutine(SpeedCheck());
+            StopCoroutine("SpeedCheck");
         }
     }
 

@@ -86,8 +86,10 @@ public class Bonuses : MonoBehaviour {
 
     IEnumerator DamageMultiplierZero() {
         // The current value is saved so it can be restored after 3 s. A second zero bonus within
-        // that window would save 0 as the value to restore.
-        tempDamage = damageMultiplier;
+        // that window keeps the value the first one saved, not the 0.
+        if (!dmgIsZeroEffect.activeSelf) {
+            tempDamage = damageMultiplier;
+        }
         damageMultiplier = 0;
         dmgIsZeroEffect.SetActive(true);
         yield return new WaitForSeconds(3);

@@ -96,12 +96,12 @@ public class Controller : MonoBehaviour {
     IEnumerator SpawnShit() {
 
         if (canControl && !gameOver) {
-            // Balls leave 0.1 s apart. Control is turned off only after the first ball spawns, so
-            // a fresh press in the first 0.1 s is still accepted.
+            // Balls leave 0.1 s apart. Control is turned off as the first ball spawns, so a fresh
+            // press in the first 0.1 s starts no second volley.
             for (int i = 0; i < lm.ballNr; i++) {
                     Instantiate(ball, spawnPos, Quaternion.identity);
-                yield return new WaitForSeconds(0.1f);
                 canControl = false;
+                yield return new WaitForSeconds(0.1f);
 
             }
             StopCoroutine(SpawnShit());

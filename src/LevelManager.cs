@@ -74,12 +74,13 @@ public class LevelManager : MonoBehaviour {
 	/// <summary>
 	/// Stage 99 is endless mode and is kept as it is. Any other stored value is overwritten from
 	/// the scene name on every load, so the scene decides the stage. A scene not listed keeps the
-	/// stored value, which defaults to 1.
+	/// stored value, which defaults to 1. The scene name is read in endless mode too, so that HELL
+	/// reached from it runs as HELL.
 	/// </summary>
 	void Awake(){
 		Time.timeScale = 1;
+		sc = SceneManager.GetActiveScene().name;
 		if(PlayerPrefs.GetInt ("Stage") != 99){
-			sc = SceneManager.GetActiveScene().name;
 			if(sc == "Desert"){
 				PlayerPrefs.SetInt ("Stage", 1);
 			}
@@ -194,19 +195,20 @@ public class LevelManager : MonoBehaviour {
 
 	/// <summary>
 	/// Cycles through the first three effect objects, so eff needs at least three entries. Each
-	/// burst is hidden again after 0.3 s.
+	/// burst hides its own effect object again after 0.3 s.
 	/// </summary>
 	IEnumerator DeathEffect(Vector3 p){
 		if(currEff == 3){
 			currEff = 0;
 		}
+		int shown = currEff;
 		ps = eff [currEff].GetComponent<ParticleSystem> ();
 		eff [currEff].SetActive (true);
 		eff [currEff].transform.position = p;
 		ps.Emit (250);
 		currEff++;
 		yield return new WaitForSeconds (0.3f);
-		eff [currEff -1].SetActive (false);
+		eff [shown].SetActive (false);
 	}
 
 	public void SetBall(string ball){
@@ -287,7 +289,7 @@ public class LevelManager : MonoBehaviour {
 
 	public void UpdateBallText(){
 		// Endless mode has no ball cap to show.
-		if(PlayerPrefs.GetInt ("Stage") == 99){
+		if(stage == 99){
 			nrText.text = "x" + ballNr.ToString ();
 		}
 		else{
@@ -371,7 +373,7 @@ public class LevelManager : MonoBehaviour {
 
 	public void CheckForObstacles(){
 		// Endless mode never clears. The newStage flag makes sure the clear runs only once.
-		if(newStage == false && PlayerPrefs.GetInt ("Stage") != 99){
+		if(newStage == false && stage != 99){
 			GameObject [] balls = GameObject.FindGameObjectsWithTag ("Obst");
 			if(balls.Length == 0){
 				newStage = true;
@@ -398,8 +400,12 @@ public class LevelManager : MonoBehaviour {
 
 	public void THANKS_SATAN(){
 		// LoadScene with an int uses the build index. This relies on the stage number matching the
-		// scene's position in the build settings.
-		SceneManager.LoadScene (PlayerPrefs.GetInt ("PreHellStage"));
+		// scene's position in the build settings; endless mode (99) goes on in a random stage scene.
+		if(PlayerPrefs.GetInt ("PreHellStage") == 99){
+			LoadRandomScene ();
+		}else{
+			SceneManager.LoadScene (PlayerPrefs.GetInt ("PreHellStage"));
+		}
 	}
 
 	void RewardLevelCleared (){
@@ -490,7 +496,7 @@ public class LevelManager : MonoBehaviour {
 		if(sc != "HELL" && stage != 99){
 			stageTxt.text = "Stage " + stage + " - " + stageSubT;
 		}
-		if(stage == 99){
+		if(sc != "HELL" && stage == 99){
 			stageTxt.text = "Endless Mode";
 		}
 	}
@@ -501,7 +507,11 @@ public class LevelManager : MonoBehaviour {
 		if(points > 0){
 			PlayerPrefs.SetInt ("Points", points / 2);
 		}
-		SceneManager.LoadScene (PlayerPrefs.GetInt ("PreHellStage"));
+		if(PlayerPrefs.GetInt ("PreHellStage") == 99){
+			LoadRandomScene ();
+		}else{
+			SceneManager.LoadScene (PlayerPrefs.GetInt ("PreHellStage"));
+		}
 	}
 
 	public void GameOver(){

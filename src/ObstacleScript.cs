@@ -59,6 +59,12 @@ public class ObstacleScript : MonoBehaviour
 
     void OnCollisionEnter2D()
     {
+            // A block already destroyed in this step takes no more hits: Destroy waits for the
+            // end of the frame.
+            if (hitPoints <= 0)
+            {
+                return;
+            }
             hitPoints -= bns.damageMultiplier;
             lm.score += bns.damageMultiplier * lm.scoreMultiplier;
             sp.PlayBallHit();

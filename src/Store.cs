@@ -306,9 +306,9 @@ public class Store : MonoBehaviour
     }
 
     /// <summary>
-    /// Skin toggle with three cases: unowned and affordable buys for 200000 and equips; owned
-    /// equips; otherwise, if Pig is equipped, it reverts to Default. A green tint marks the
-    /// equipped skin.
+    /// Skin toggle with three cases: unowned and affordable buys for 200000 and equips; owned and
+    /// not equipped equips; otherwise, if Pig is equipped, it reverts to Default. A green tint
+    /// marks the equipped skin.
     /// </summary>
     public void SetPig()
     {
@@ -323,7 +323,7 @@ public class Store : MonoBehaviour
        UpdateScoreText();
       }
 
-      else if (PlayerPrefs.GetInt("OwnsPig", 0) == 1)
+      else if (PlayerPrefs.GetInt("OwnsPig", 0) == 1 && PlayerPrefs.GetString("BallSkin") != "Pig")
       {
         PlayerPrefs.SetString("BallSkin", "Pig");
         pig.GetComponent<Image>().color = Color.green;
@@ -351,7 +351,7 @@ public class Store : MonoBehaviour
        UpdateScoreText();
       }
 
-      else if (PlayerPrefs.GetInt("OwnsTurtle", 0) == 1)
+      else if (PlayerPrefs.GetInt("OwnsTurtle", 0) == 1 && PlayerPrefs.GetString("BallSkin") != "Turtle")
       {
         PlayerPrefs.SetString("BallSkin", "Turtle");
         turtle.GetComponent<Image>().color = Color.green;
@@ -379,7 +379,7 @@ public class Store : MonoBehaviour
        UpdateScoreText();
       }
 
-      else if (PlayerPrefs.GetInt("OwnsKoala", 0) == 1)
+      else if (PlayerPrefs.GetInt("OwnsKoala", 0) == 1 && PlayerPrefs.GetString("BallSkin") != "Koala")
       {
         PlayerPrefs.SetString("BallSkin", "Koala");
         koala.GetComponent<Image>().color = Color.green;
@@ -407,7 +407,7 @@ public class Store : MonoBehaviour
        UpdateScoreText();
       }
 
-      else if (PlayerPrefs.GetInt("OwnsSheep", 0) == 1)
+      else if (PlayerPrefs.GetInt("OwnsSheep", 0) == 1 && PlayerPrefs.GetString("BallSkin") != "Sheep")
       {
         PlayerPrefs.SetString("BallSkin", "Sheep");
         sheep.GetComponent<Image>().color = Color.green;
@@ -436,7 +436,7 @@ public class Store : MonoBehaviour
        UpdateScoreText();
       }
 
-      else if (PlayerPrefs.GetInt("OwnsPanda", 0) == 1)
+      else if (PlayerPrefs.GetInt("OwnsPanda", 0) == 1 && PlayerPrefs.GetString("BallSkin") != "Panda")
       {
         PlayerPrefs.SetString("BallSkin", "Panda");
         panda.GetComponent<Image>().color = Color.green;

@@ -59,7 +59,7 @@ public class RewardHellPauseTests : GameTest
         Open("Desert");
         var bns = Obj("_OVERLORD").GetComponent<Bonuses>();
         bns.AddBonus(2);
-        bns.AddBonus(3);
+        bns.AddBonus(3); // a second zero within the first one's 3 s
         bns.AddBonus(4);
         bns.AddBonus(5);
         Assert.True(!Shown("limitT") && Shown("limitNT"));
@@ -68,6 +68,7 @@ public class RewardHellPauseTests : GameTest
         Assert.Equal("x1 / 22", Txt("nrText"));
         Do("wait 2.1");
         Assert.True(Shown("leftW") && Shown("rightW"));
+        bns.AddBonus(3); // a second zero within the first one's 3 s
         Do("wait 1");
         Assert.Equal(1, bns.damageMultiplier);
         Assert.Equal("Damage: 1", Txt("damageM"));
@@ -101,6 +102,28 @@ public class RewardHellPauseTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("LoadedHell"));
         Do("click THANKS_SATAN");
         Assert.Equal("Desert", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void J16_FromEndlessModeHellRunsAsHellAndGoesBackToEndlessMode()
+    {
+        PlayerPrefs.SetInt("Stage", 99);
+        Open("Forest");
+        KeepOne(-3, 5.2f, 500);
+        Lm.score = 666;
+        Shoot(-2);
+        RunUntil(() => Shown("goToHellPopUp"));
+        Do("click GoToHellButton", "wait 0.1");
+        Assert.Equal("x1 / 66", Txt("nrText"));
+        ClearStage();
+        Do("click THANKS_SATAN");
+        Assert.Contains(SceneManager.GetActiveScene().name, Scenes.Names.Skip(1).Take(9));
+
+        Open("HELL");
+        LoseTurn();
+        Do("click LostHellButton");
+        Assert.Contains(SceneManager.GetActiveScene().name, Scenes.Names.Skip(1).Take(9));
+        Assert.Equal(99, PlayerPrefs.GetInt("Stage"));
     }
 
     [Fact]

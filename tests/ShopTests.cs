@@ -39,6 +39,9 @@ public class ShopTests : GameTest
         LoseTurn();
         int points = PlayerPrefs.GetInt("Points");
         Do("click OpenStore", "click OpenSkinShop", "click SetPig", "click SetPig");
+        Assert.Equal("Default", PlayerPrefs.GetString("BallSkin"));
+        Assert.Equal(Color.white, Obj("SetPig").GetComponent<Image>().color);
+        Do("click SetPig");
         Assert.Equal(points - 200000, PlayerPrefs.GetInt("Points"));
         Assert.Equal("Pig", PlayerPrefs.GetString("BallSkin"));
         Assert.Equal(Color.green, Obj("SetPig").GetComponent<Image>().color);

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -97,6 +98,13 @@ namespace UnityEngine
 
         /// <summary>Stops that very enumerator if it runs; a fresh one stops nothing.</summary>
         public void StopCoroutine(IEnumerator routine) => Player.StopCoroutine(routine);
+
+        /// <summary>Starts this behaviour's method of that name, public or not, as a routine that StopCoroutine(name) stops.</summary>
+        public void StartCoroutine(string methodName) =>
+            Player.StartCoroutine(this, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, null), methodName);
+
+        /// <summary>Stops every routine of this behaviour started by that name.</summary>
+        public void StopCoroutine(string methodName) => Player.StopCoroutine(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Player
     {
-        class Routine { public MonoBehaviour owner; public IEnumerator body; public double wakeAt; public int frame; public bool done; }
+        class Routine { public MonoBehaviour owner; public IEnumerator body; public string name; public double wakeAt; public int frame; public bool done; }
 
         static readonly Dictionary<string, (int index, Action build)> scenes = new Dictionary<string, (int, Action)>();
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -179,9 +179,9 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children.ToList()) Remove(child.gameObject);
         }
 
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
+        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body, string name = null)
         {
-            var r = new Routine { owner = owner, body = body };
+            var r = new Routine { owner = owner, body = body, name = name };
             Step(r);
             if (!r.done) routines.Add(r);
         }
@@ -189,6 +189,11 @@ namespace UnityEngine
         internal static void StopCoroutine(IEnumerator body)
         {
             foreach (Routine r in routines.Where(r => r.body == body)) r.done = true;
+        }
+
+        internal static void StopCoroutine(MonoBehaviour owner, string name)
+        {
+            foreach (Routine r in routines.Where(r => r.owner == owner && r.name == name)) r.done = true;
         }
 
         static void Step(Routine r)
