@@ -59,7 +59,7 @@ public class RewardHellPauseTests : GameTest
         Open("Desert");
         var bns = Obj("_OVERLORD").GetComponent<Bonuses>();
         bns.AddBonus(2);
-        bns.AddBonus(3); // a second zero within the first one's 3 s
+        bns.AddBonus(3);
         bns.AddBonus(4);
         bns.AddBonus(5);
         Assert.True(!Shown("limitT") && Shown("limitNT"));
