@@ -507,11 +507,7 @@ public class LevelManager : MonoBehaviour {
 		if(points > 0){
 			PlayerPrefs.SetInt ("Points", points / 2);
 		}
-		if(PlayerPrefs.GetInt ("PreHellStage") == 99){
-			LoadRandomScene ();
-		}else{
-			SceneManager.LoadScene (PlayerPrefs.GetInt ("PreHellStage"));
-		}
+		THANKS_SATAN ();
 	}
 
 	public void GameOver(){

@@ -78,15 +78,21 @@ public class RewardHellPauseTests : GameTest
         Assert.Equal("x1 / 21", Txt("nrText"));
     }
 
-    [Fact]
-    public void J16_TheOfferAt666LeadsToHellWhoseClearingMakesThePlayerPremium()
+    /// <summary>A turn that starts at a score of 666 shows the hell offer; GoToHellButton takes it.</summary>
+    static void TakeTheHellOffer()
     {
-        Open("Desert");
         KeepOne(-3, 5.2f, 500);
         Lm.score = 666;
         Shoot(-2);
         RunUntil(() => Shown("goToHellPopUp"));
         Do("click GoToHellButton", "wait 0.1");
+    }
+
+    [Fact]
+    public void J16_TheOfferAt666LeadsToHellWhoseClearingMakesThePlayerPremium()
+    {
+        Open("Desert");
+        TakeTheHellOffer();
         Assert.Equal("HELL", SceneManager.GetActiveScene().name);
         Assert.All(Blocks, b => Assert.Equal(666, b.hitPoints));
         Assert.Equal(66, Obj("_OVERLORD").GetComponent<Bonuses>().damageMultiplier);
@@ -109,11 +115,7 @@ public class RewardHellPauseTests : GameTest
     {
         PlayerPrefs.SetInt("Stage", 99);
         Open("Forest");
-        KeepOne(-3, 5.2f, 500);
-        Lm.score = 666;
-        Shoot(-2);
-        RunUntil(() => Shown("goToHellPopUp"));
-        Do("click GoToHellButton", "wait 0.1");
+        TakeTheHellOffer();
         Assert.Equal("x1 / 66", Txt("nrText"));
         ClearStage();
         Do("click THANKS_SATAN");
