@@ -363,7 +363,7 @@ public class LevelManager : MonoBehaviour {
 			if(r<4){
 				// Here the hit points go straight onto the spawned clone. Each slot has a 4 in 5
 				// chance of a block.
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 				ObstacleScript os = go.GetComponent <ObstacleScript> ();
 				os.hitPoints = 666;
 			}
@@ -601,31 +601,31 @@ public class LevelManager : MonoBehaviour {
 				// clone start with that value. Two of the nine outcomes leave the slot empty.
 				// Example: count 5, damage 2, r = 3 gives 4 * 5 + 2 = 22.
 				os.hitPoints = 1 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 1){
 				os.hitPoints = 2 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 2){
 				os.hitPoints = 3 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 3){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 4){
 				os.hitPoints = 5 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 5){
 				os.hitPoints = 6 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 			else if(r == 6){
 				os.hitPoints = 7 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -639,11 +639,11 @@ public class LevelManager : MonoBehaviour {
 				int r = Random.Range (0, 6);
 				if(r == 0 || r == 1 || r == 2){
 					os.hitPoints = 1 * count;
-					GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+					Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 				}
 				else if(r == 3 || r == 4){
 					os.hitPoints = 2 * count;
-					GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+					Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 				}
 			}
 		}else{
@@ -651,11 +651,11 @@ public class LevelManager : MonoBehaviour {
 				int r = Random.Range (0, 6);
 				if(r == 0 || r == 1){
 					os.hitPoints = 1 * count + bns.damageMultiplier;
-					GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+					Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 				}
 				else if(r == 2){
 					os.hitPoints = 2 * count + bns.damageMultiplier;
-					GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+					Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 				}
 			}
 		}
@@ -668,13 +668,13 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range (0, 12);
 			if(r < 3){
 				os.hitPoints = 1 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r >= 3 && r < 7){
 				os.hitPoints = 2 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r >= 7 && r < 9){
 				os.hitPoints = 3 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -686,13 +686,13 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range (0, 4);
 			if(r == 0){
 				os.hitPoints = 2 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 3 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -705,16 +705,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range (0, 13);
 			if(r < 2){
 				os.hitPoints = 2 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r >= 2 && r <= 4){
 				os.hitPoints = 3 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r > 4 && r <= 8){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r > 8 & r < 11){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -727,16 +727,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range(0, 5);
 			if(r == 0){
 				os.hitPoints = 3 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 5 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 3){
 				os.hitPoints = 6 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -747,16 +747,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range(0, 5);
 			if(r == 0){
 				os.hitPoints = 4 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 5 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 6 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 3){
 				os.hitPoints = 7 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -767,16 +767,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range(0, 5);
 			if(r == 0){
 				os.hitPoints = 5 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 6 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 7 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 3){
 				os.hitPoints = 8 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -787,16 +787,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range (0, 5);
 			if(r == 0){
 				os.hitPoints = 6 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 7 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 8 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 3){
 				os.hitPoints = 9 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
@@ -807,16 +807,16 @@ public class LevelManager : MonoBehaviour {
 			int r = Random.Range (0, 5);
 			if(r == 0){
 				os.hitPoints = 7 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 1){
 				os.hitPoints = 8 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 2){
 				os.hitPoints = 9 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}else if(r == 3){
 				os.hitPoints = 10 * count + bns.damageMultiplier;
-				GameObject go = Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity) as GameObject;
+				Instantiate (obst, spawnPos [i].transform.position, Quaternion.identity);
 			}
 		}
 		ctr.canControl = true;
