@@ -273,10 +273,10 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	public void PlayScoreTAnim(){
-		StartCoroutine (DummyAnim());
+		StartCoroutine (ScoreTAnim());
 	}
 
-	IEnumerator DummyAnim(){
+	IEnumerator ScoreTAnim(){
 		scoreTAn.SetBool ("Animate", true);
 		yield return new WaitForSeconds (0.1f);
 		scoreTAn.SetBool ("Animate", false);
@@ -374,8 +374,8 @@ public class LevelManager : MonoBehaviour {
 	public void CheckForObstacles(){
 		// Endless mode never clears. The newStage flag makes sure the clear runs only once.
 		if(newStage == false && stage != 99){
-			GameObject [] balls = GameObject.FindGameObjectsWithTag ("Obst");
-			if(balls.Length == 0){
+			GameObject [] obsts = GameObject.FindGameObjectsWithTag ("Obst");
+			if(obsts.Length == 0){
 				newStage = true;
 				LevelCleared ();
 				UpdateStageMenuTexts ();
