@@ -15,7 +15,7 @@ public class HellSpawn : MonoBehaviour {
         ALLHELLBREAKSLOOSE();
 
     }
-    IEnumerator CheckTime()
+    IEnumerator SpawnAndWait()
     {
 
         Object.Instantiate(hellSpawn, spawnPos.transform.position, Quaternion.identity);
@@ -35,7 +35,7 @@ public class HellSpawn : MonoBehaviour {
         }
         else
         {
-            StartCoroutine(CheckTime());
+            StartCoroutine(SpawnAndWait());
         }
     }
     void RewardHell()
