@@ -292,8 +292,8 @@ public class MainMenu : MonoBehaviour
         ulong passed = (ulong)System.DateTime.Now.Ticks - LastReward;
 
 
-        ulong millisecondsPassedd = passed / 10000;
-        float remainingTime = (8.64e+7f - (float)millisecondsPassedd)/1000.0f;
+        ulong millisecondsPassed = passed / TimeSpan.TicksPerMillisecond;
+        float remainingTime = (8.64e+7f - millisecondsPassed)/1000.0f;
 
         string time = string.Empty;
 
@@ -305,7 +305,7 @@ public class MainMenu : MonoBehaviour
         dailyRewardText.text = time;
 
         
-        if (millisecondsPassedd >= 86400000)
+        if (millisecondsPassed >= 86400000)
         {
             DailyRewardButton.interactable = true;
             dailyRewardText.text = "Available!";
@@ -320,9 +320,9 @@ public class MainMenu : MonoBehaviour
     {
         ulong passed = (ulong)System.DateTime.Now.Ticks - LastReward;
 
-        ulong daysPassed = passed / 864000000000;
+        ulong daysPassed = passed / TimeSpan.TicksPerDay;
         rDay = PlayerPrefs.GetInt("Day", 1);
-         float remainingDays = 8f - (float)daysPassed;
+         float remainingDays = 8f - daysPassed;
 
 
          if(remainingDays <= 0.0f)
